@@ -21,6 +21,7 @@ static struct zint_symbol *encode(const char *data, int symbology, int rows, int
 void *PDF417Encode2(const char *data, int numRows, int numCols, int securityLevel, int fullPDF, double aspectRatio, double yHeight)
 {
     int symbology = fullPDF ? BARCODE_PDF417 : BARCODE_PDF417COMP;
+    int cols = numCols;
     double best = -1;
     /* aspectRatio is the symbol's height to width, yHeight a row's height in modules */
     for (int c = 1; c <= 30 && numRows == 0 && numCols == 0; c++)
@@ -34,12 +35,12 @@ void *PDF417Encode2(const char *data, int numRows, int numCols, int securityLeve
             if (best < 0 || d < best)
             {
                 best = d;
-                numCols = c;
+                cols = c;
             }
             ZBarcode_Delete(s);
         }
     }
-    return encode(data, symbology, numRows, numCols, securityLevel);
+    return encode(data, symbology, numRows, cols, securityLevel);
 }
 
 /* Each row as hex digits of four modules, leftmost module in the highest bit, then eol. */
