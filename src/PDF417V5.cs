@@ -49,7 +49,7 @@ namespace Morovia.ReportService
             // the returned text never depends on released memory.
             DllImport_DestroyPDF417EncodeResult(result);
 
-            return sb.ToString();
+            return returnValue <= 0 ? "ERROR" : sb.ToString();
         }
 
         public static String PDF417CompactEncode(String strDataToEncode, int numRows, int numCols, int securityLevel, System.Double aspectRatio, System.Double yHeight)
@@ -69,7 +69,7 @@ namespace Morovia.ReportService
 
             DllImport_DestroyPDF417EncodeResult(result);
 
-            return sb.ToString();
+            return returnValue <= 0 ? "ERROR" : sb.ToString();
         }
 
         #endregion 
